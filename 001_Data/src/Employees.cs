@@ -1,5 +1,5 @@
 using Microsoft.ApplicationBlocks.Data;
-using Time.Track.Utils;
+using time.track.utils;
 using System.Data.SqlClient;
 
 namespace Data

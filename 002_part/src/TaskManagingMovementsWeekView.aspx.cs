@@ -124,6 +124,27 @@ public class TaskManagementMovementsWeekView : BasePage
 
 
 
+    private void loadLanguageResources()
+    {
+        ASPxLabelDepartamento.Text = time.track.logic.Resources.Localization.Resx.Department;
+        ASPxLabel3.Text = time.track.logic.Resources.Localization.Resx.Week;
+        ASPxButton2.Text = time.track.logic.Resources.Localization.Resx.Consult;
+        ASPxGridView1.Columns["number"].Caption = time.track.logic.Resources.Localization.Resx.Number;
+        ASPxGridView1.Columns["name"].Caption = time.track.logic.Resources.Localization.Resx.Name;
+        for (int i = 1; i <= 7; i++)
+        {
+            ASPxGridView1.Columns["date" + i].Caption = time.track.logic.Resources.Localization.Resx.Date + " " + i;
+            ASPxGridView1.Columns["movs" + i].Caption = time.track.logic.Resources.Localization.Resx.Movement + " " + i;
+            ASPxGridView1.Columns["hours" + i].Caption = time.track.logic.Resources.Localization.Resx.Hours + " " + i;
+            ASPxGridView1.Columns["tasks" + i].Caption = time.track.logic.Resources.Localization.Resx.Tasks + " " + i;
+        }
+        ASPxGridView1.Columns["Validate"].Caption = time.track.logic.Resources.Localization.Resx.Validate;
+        refuse = time.track.logic.Resources.Localization.Resx.Refuse;
+        delete = time.track.logic.Resources.Localization.Resx.Delete;
+        yes = time.track.logic.Resources.Localization.Resx.Yes;
+        no = time.track.logic.Resources.Localization.Resx.No;
+    }
+
  
 
 
@@ -228,6 +249,8 @@ public class TaskManagementMovementsWeekView : BasePage
         dtTaskManagementMovementsWeekView.Columns.Add("movs7");
         dtTaskManagementMovementsWeekView.Columns.Add("hours7");
         dtTaskManagementMovementsWeekView.Columns.Add("tasks7");
+        dtTaskManagementMovementsWeekView.Columns.Add("idWorkResume");
+        dtTaskManagementMovementsWeekView.Columns.Add("validatedForExport");
 
         List<string> employees = new List<string>();
         string employeesIds = "";
@@ -286,6 +309,7 @@ public class TaskManagementMovementsWeekView : BasePage
         DateTime dtend = dtinit.AddDays(7).AddSeconds(-1);
 
         DataTable dtMoves = TimeTrackLogic.Logic.DbMethods.GetTaskManagementMovements(employeesIds, dtinit, dtend);
+        DataTable dtWorkResume = TimeTrackLogic.Logic.DbMethods.GetWorkResume(dtinit);
 
         foreach (string employee in employees)
         {
@@ -293,6 +317,7 @@ public class TaskManagementMovementsWeekView : BasePage
 
             if (rowEmployee.Length > 0)
             {
+                DataRow[] workResume = dtWorkResume.Select("idEmployees = '" + employee + "'");
                 string number = rowEmployee[0]["number"].ToString();
                 string name = rowEmployee[0]["name"].ToString();
                 string date1 = "", mov1 = "", hours1 = "", tasks1 = "";
@@ -434,7 +459,9 @@ public class TaskManagementMovementsWeekView : BasePage
                     date4, mov4, hours4, tasks4,
                     date5, mov5, hours5, tasks5,
                     date6, mov6, hours6, tasks6,
-                    date7, mov7, hours7, tasks7);
+                    date7, mov7, hours7, tasks7,
+                    workResume.Length > 0 ? workResume[0]["idWorkResume"] : null,
+                    workResume.Length > 0 ? workResume[0]["validatedForExport"] : null);
 
 
             }
