@@ -335,14 +335,14 @@ public class TaskManagementMovementsWeekView : BasePage
                     TimeSpan timeworked = new TimeSpan();
                     string taskName = "";
 
-                    DataRow[] movimentos = dtMoves.Select(string.Format("idEmployees = '{0}' AND date > '{1:yyyy-MM-dd HH:mm:ss}' AND date < '{2:yyyy-MM-dd HH:mm:ss}'", employee, idate, idate.AddDays(1).AddSeconds(-1)));
+                    DataRow[] movimentos = dtMoves.Select(string.Format("idEmployees = '{0}' AND date >= '{1:yyyy-MM-dd HH:mm:ss}' AND date <= '{2:yyyy-MM-dd HH:mm:ss}'", employee, idate, idate.AddDays(1).AddSeconds(-1)));
 
                     for (int a = 0; a < movimentos.Length; a++)
                     {
                         string apv = Convert.ToBoolean(movimentos[a]["approved"]) ? "; " : " (P); ";
                         mov += Convert.ToDateTime(movimentos[a]["date"]).ToString("HH:mm") + apv;
 
-                        if (!taskName.Contains(movimentos[a]["task"].ToString()))
+                        if (!taskName.Split(new string[] { " | " }, StringSplitOptions.None).Contains(movimentos[a]["task"].ToString()))
                         {
                             taskName += string.IsNullOrEmpty(taskName) ? movimentos[a]["task"].ToString() : " | " + movimentos[a]["task"].ToString();
                         }
@@ -563,9 +563,12 @@ public class TaskManagementMovementsWeekView : BasePage
                 }
 
 
-                wb.Worksheets.Add(dt, "Excel");
-                wb.Worksheet(1).Columns().AdjustToContents();
-                wb.SaveAs(fileName);
+                using (wb)
+                {
+                    wb.Worksheets.Add(dt, "Excel");
+                    wb.Worksheet(1).Columns().AdjustToContents();
+                    wb.SaveAs(fileName);
+                }
 
                 FileInfo file = new FileInfo(fileName);
                 if (file.Exists)
@@ -579,6 +582,7 @@ public class TaskManagementMovementsWeekView : BasePage
         catch (Exception ex)
         {
             Shared.Log.Error("", ex);
+            ShowAlertBox(ex.Message, "Error", "");
         }
     }
 }
