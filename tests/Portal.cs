@@ -18,8 +18,8 @@ public class Portal : IDisposable
 
     public Portal()
     {
-        Run("sh", "-c \"rm -rf " + WebRoot + " && cp -r 002_part/src " + WebRoot + " && rm -rf " + WebRoot + "/App_Data " + WebRoot + "/Downloads && mkdir "
-            + WebRoot + "/App_Data && cat 001_Data/schema.sql tests/data.sql | sqlite3 " + WebRoot + "/App_Data/portal.db\"");
+        Run("sh", "-c \"rm -rf " + WebRoot + " && cp -r Web/src " + WebRoot + " && rm -rf " + WebRoot + "/App_Data " + WebRoot + "/Downloads && mkdir "
+            + WebRoot + "/App_Data && cat Data/schema.sql tests/data.sql | sqlite3 " + WebRoot + "/App_Data/portal.db\"");
         Run("sh", "start.sh 8190 " + WebRoot);
         for (int i = 0; i < 60 && new Browser().Get("Login.aspx").Status != HttpStatusCode.OK; i++)
             Thread.Sleep(1000);
