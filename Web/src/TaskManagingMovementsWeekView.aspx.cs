@@ -55,7 +55,7 @@ public class TaskManagementMovementsWeekView : BasePage
 
     public new MasterPage Master
     {
-        get { return (MasterPage)base.Master; }
+        get { return base.Master; }
     }
 
 
@@ -362,10 +362,7 @@ public class TaskManagementMovementsWeekView : BasePage
                     if ((removeLunchHour || removeLunchHourWithoutMoviments) && movimentos.Length == 2 && TimeTrackLogic.Logic.Core.HasEmployeeSchedule(employee, idate, out dt, out trabalha, out semEscala))
                     {
                         string idSchedule = dt.Rows[0]["idSchedules"].ToString();
-                        DataTable dtb;
-
-                        dtb = TimeTrackLogic.Logic.DbMethods.getSchedulesBreaks(idSchedule);
-                        TimeTrackLogic.Logic.Core.GetExpectedBreakTimeFromSchedule(idSchedule, dtb, ref expectedBreakTimeFromSchedule);
+                        TimeTrackLogic.Logic.Core.GetExpectedBreakTimeFromSchedule(idSchedule, TimeTrackLogic.Logic.DbMethods.getSchedulesBreaks(idSchedule), ref expectedBreakTimeFromSchedule);
 
                         if (Convert.ToBoolean(dt.Rows[0]["isento"]))
                         {
@@ -390,9 +387,9 @@ public class TaskManagementMovementsWeekView : BasePage
 
                             if (discountBreakTime)
                             {
-                                if (timeworked - expectedBreakTimeFromSchedule <= new TimeSpan(0, 0, 0))
+                                if (timeworked - expectedBreakTimeFromSchedule <= TimeSpan.Zero)
                                 {
-                                    timeworked = new TimeSpan(0, 0, 0);
+                                    timeworked = TimeSpan.Zero;
                                 }
                                 else
                                 {
